@@ -1,0 +1,4 @@
+namespace HASH
+{
+    public delegate void ProgressChangedDelegate(object sender, int percent);
+}
