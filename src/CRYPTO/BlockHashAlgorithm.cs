@@ -77,6 +77,15 @@ namespace System.Security.Cryptography.Custom
 
         // ======================================================
 
+        protected static byte[] littleEndian(Array state, int length)
+        {
+            byte[] digest = new byte[length];
+            Buffer.BlockCopy(state, 0, digest, 0, length);
+            return digest;
+        }
+
+        // ======================================================
+
         protected abstract void resetState();
         protected abstract void processBlock(byte[] data, int offset);
         protected abstract byte[] getDigest();

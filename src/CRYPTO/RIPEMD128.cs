@@ -112,9 +112,7 @@ namespace System.Security.Cryptography.Custom
 
         protected override byte[] getDigest()
         {
-            byte[] digest = new byte[16];
-            Buffer.BlockCopy(state, 0, digest, 0, 16);
-            return digest;
+            return littleEndian(state, 16);
         }
     }
 }

@@ -134,9 +134,7 @@ namespace System.Security.Cryptography.Custom
 
         protected override byte[] getDigest()
         {
-            byte[] digest = new byte[24];
-            Buffer.BlockCopy(state, 0, digest, 0, 24);
-            return digest;
+            return littleEndian(state, 24);
         }
     }
 }
