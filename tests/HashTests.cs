@@ -58,7 +58,7 @@ namespace Tests
         // ======================================================
 
         // A million 'a' written as HashTest writes its M1 STREAM vectors: 1000-byte pieces,
-        // which cross the block boundaries at ever other offsets.
+        // which cross the block boundaries at changing offsets.
         [Theory]
         [InlineData("CRC32",     "DC25BFBC")]
         [InlineData("MD2",       "8C0A09FF1216ECAF95C8130953C62EFD")]
